@@ -190,7 +190,7 @@ public class Car : MonoBehaviour {
 	
 	
 	public void SetTooltip(){
-		if(thisVehicle.gunType == GameClasses.gunTypes.Machinegun){
+		if(thisVehicle.gunType == GameClasses.gunTypes.MachineGun){
 			WeaponTooltip.Text = "A fast \n shooting weapon";
 		}else if(thisVehicle.gunType == GameClasses.gunTypes.GrenadeLauncher){
 			WeaponTooltip.Text = "Throws grenades \n with splash damage \n when detonated";
@@ -204,7 +204,7 @@ public class Car : MonoBehaviour {
 		
 		if(thisVehicle.specialType == GameClasses.specialTypes.EMP){
 			SpecialTooltip.Text = "A shockblast that \n disables all enemy \n weapons \n and powers";
-		}else if(thisVehicle.specialType == GameClasses.specialTypes.AirStrike){
+		}else if(thisVehicle.specialType == GameClasses.specialTypes.AirSupport){
 			SpecialTooltip.Text = "Fires a barrage \n of rockets on the \n playing field";
 		
 		}else if(thisVehicle.specialType == GameClasses.specialTypes.Healing){

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GameClasses;
+using static GameClasses;
 using KGFUtils.Settings;
 
 /// <summary>
