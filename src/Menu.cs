@@ -111,6 +111,18 @@ public class Menu : MonoBehaviour {
 		
 		gameClasses = FindObjectOfType(typeof(GameClasses)) as GameClasses;
 		
+		// Popups are enabled but their objects are inactive, so the Open methods only need
+		// SetActive(true). This comes before the Account is made, whose Awake may open the daily
+		// reward.
+		Shop.enabled = true;
+		Shop.gameObject.SetActive(false);
+		
+		GoToShop.enabled = true;
+		GoToShop.gameObject.SetActive(false);
+		
+		DailyReward.enabled = true;
+		DailyReward.gameObject.SetActive(false);
+		
 		// No Account means this is the first menu load, so the persistent game objects are
 		// created. On later visits the existing ones are reused.
 		if(FindObjectOfType(typeof(Account)) as Account == null){
@@ -128,17 +140,6 @@ public class Menu : MonoBehaviour {
 			account = FindObjectOfType(typeof(Account)) as Account;	
 		}
 		SetMenu();
-		
-		// Popups are enabled but their objects are inactive, so the Open methods only need
-		// SetActive(true).
-		Shop.enabled = true;
-		Shop.gameObject.SetActive(false);
-		
-		GoToShop.enabled = true;
-		GoToShop.gameObject.SetActive(false);
-		
-		DailyReward.enabled = true;
-		DailyReward.gameObject.SetActive(false);
 		
 		// The theme object is looked up by name, so it is created only once, even across scene
 		// reloads.
