@@ -86,6 +86,7 @@ namespace Host
 		{
 			GameObject go = Make.Object("Player" + (slot + 1), null, -5 + 1.5f * slot, -1.5f, "Player");
 			Player p = go.AddComponent<Player>();
+			p.myVehicle = new GameClasses.Vehicle { vehicleName = string.Empty, spriteName = string.Empty, myUpgrades = new GameClasses.Upgrades() };
 			Make.Box(go, 1.4f, 1);
 			p.RandomMovementSpeed = 0.5f;
 			p.spritePlane = Make.Plane("Sprite", go.transform);
@@ -230,10 +231,10 @@ namespace Host
 			boss.TopBox = boss.GetComponent<BoxCollider>();
 			boss.Middle = Make.Plane("Middle", t);
 			boss.Bottom = Make.Plane("Bottom", t);
-			boss.MiddleBox = Make.Box(boss.Middle, 1.4f, 1.2f);
-			boss.BottomBox = Make.Box(boss.Bottom, 1.4f, 0.8f);
-			boss.MiddleBox.center = new Vector3(0, -0.2f, 0);
-			boss.BottomBox.center = new Vector3(0, -0.4f, 0);
+			boss.MiddleBox = Make.Box(boss.Middle, 1.4f, 1.3f);
+			boss.BottomBox = Make.Box(boss.Bottom, 1.4f, 1);
+			boss.MiddleBox.center = new Vector3(0, -0.1f, 0);
+			boss.BottomBox.center = new Vector3(0, -0.25f, 0);
 			boss.Middle.SetActive(false);
 			boss.Bottom.SetActive(false);
 			boss.middleFirePosition = Make.Object("MiddleFirePosition", t, -0.7f, 0).transform;

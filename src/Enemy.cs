@@ -114,7 +114,6 @@ public class Enemy : MonoBehaviour {
 		}
 
 		if (thisUnit.hasChild) {
-			transform.FindChild("Shield").GetComponent<Shield>().SetShield();
 			transform.FindChild("Shield").gameObject.SetActive(true);
 		}
 

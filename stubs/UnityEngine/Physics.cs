@@ -21,11 +21,13 @@ namespace UnityEngine
 	{
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
-		/// <summary>World bounds: the object's position plus center, scaled by the object's own scale.</summary>
+		/// <summary>World bounds: the object's position plus center, scaled by the object's own scale;
+		/// empty, at the origin, while the collider is disabled or its object inactive, as in Unity.</summary>
 		public override Bounds bounds
 		{
 			get
 			{
+				if (!enabled || !gameObject.activeInHierarchy) return new Bounds(Vector3.zero, Vector3.zero);
 				Vector3 s = transform.localScale;
 				Vector3 scale = new Vector3(System.Math.Abs(s.x), System.Math.Abs(s.y), System.Math.Abs(s.z));
 				return new Bounds(transform.position + new Vector3(center.x * scale.x, center.y * scale.y, center.z * scale.z),
