@@ -27,7 +27,7 @@ namespace Host
 			line = line.Trim();
 			if (line.Length == 0 || line.StartsWith("#")) return;
 			Engine.Output("> " + line);
-			string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			string[] words = Words(line);
 			try
 			{
 				switch (words[0])
@@ -47,6 +47,12 @@ namespace Host
 			}
 			catch (HostError e) { Engine.Output(e.Message); }
 			catch (IndexOutOfRangeException) { Engine.Output("missing argument: " + line); }
+		}
+
+		/// <summary>The line's words; a "quoted part" is one word, for names with spaces.</summary>
+		static string[] Words(string line)
+		{
+			return System.Text.RegularExpressions.Regex.Matches(line, "\"([^\"]*)\"|\\S+").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
 		}
 
 		class HostError : Exception { public HostError(string message) : base(message) { } }
