@@ -67,7 +67,7 @@ namespace Host
 			menu.Title = Make.Sprite("Title", items, "title");
 			Transform t = menu.Title.transform;
 			MenuButton(t, "Play", "Play", Menu.MenuState.Garage, Menu.ButtonFunction.None);
-			Make.Button("Shop", t, "Shop");
+			Make.Button("ShopButton", t, "Shop");
 			MenuButton(t, "MoreGames", "More games", Menu.MenuState.None, Menu.ButtonFunction.MoreGames);
 			MenuButton(t, "ResetData", "Reset data", Menu.MenuState.ResetData, Menu.ButtonFunction.None);
 			Make.Button("Quit", t, "Quit").gameObject.AddComponent<Quit>();
@@ -106,7 +106,7 @@ namespace Host
 			menu.Cash = Make.Label("Cash", g, "", 4, 3.2f);
 			menu.Keys = Make.Label("Keys", Make.Sprite("KeysBox", g, "key", 5.5f, 3.2f).transform);
 			MenuButton(g, "Drive", "Drive", Menu.MenuState.LevelSelect, Menu.ButtonFunction.None, 5, -3);
-			Make.Button("Shop", g, "Shop", 3, -3);
+			Make.Button("ShopButton", g, "Shop", 3, -3);
 		}
 
 		static dfSprite Slot(Menu menu, Transform parent, string name, SelectCar.SlotType type, float x)
