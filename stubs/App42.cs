@@ -32,6 +32,9 @@ namespace com.shephertz.app42.paas.sdk.csharp
 		internal static readonly List<Entry> scores = new List<Entry>();
 		internal static readonly List<string> pushLog = new List<string>();
 		internal static string dbName, loggedInUser;
+
+		/// <summary>For the tests only: an empty server.</summary>
+		internal static void Clear() { users.Clear(); games.Clear(); scores.Clear(); pushLog.Clear(); dbName = loggedInUser = null; }
 	}
 
 	public static class App42API

@@ -2,7 +2,7 @@
 // whose profile (the JSON a "/me?fields=..." request answers) is read from the file named by the
 // environment variable FACEBOOK_PROFILE; without that file the login is cancelled. API answers
 // "/me" with that profile and "/<id>" with the id and name of the player or of a friend the
-// profile lists; AppRequest and Feed succeed. MiniJSON's parsing is handed to System.Text.Json.
+// profile lists, a frame later as a web request would; AppRequest and Feed succeed. MiniJSON's parsing is handed to System.Text.Json.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -52,17 +52,21 @@ public static class FB
 
 	public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData = null)
 	{
-		string path = query.Split('?')[0].TrimStart('/');
-		if (!IsLoggedIn) { callback(new FBResult(string.Empty, "An active access token must be used")); return; }
-		if (path == "me") { callback(new FBResult(profileText)); return; }
-		foreach (KeyValuePair<string, string> person in People())
-			if (person.Key == path)
-			{
-				callback(new FBResult(JsonSerializer.Serialize(new Dictionary<string, string> { { "id", person.Key }, { "name", person.Value } })));
-				return;
-			}
-		callback(new FBResult(string.Empty, "Unsupported get request: " + path));
+		FBResult answer = Answer(query.Split('?')[0].TrimStart('/'));
+		UnityEngine.Engine.NextFrame(() => callback(answer));
 	}
+
+	static FBResult Answer(string path)
+	{
+		if (!IsLoggedIn) return new FBResult(string.Empty, "An active access token must be used");
+		if (path == "me") return new FBResult(profileText);
+		foreach (KeyValuePair<string, string> person in People())
+			if (person.Key == path) return new FBResult(JsonSerializer.Serialize(new Dictionary<string, string> { { "id", person.Key }, { "name", person.Value } }));
+		return new FBResult(string.Empty, "Unsupported get request: " + path);
+	}
+
+	/// <summary>For the tests only: nobody is signed in, as in a new start.</summary>
+	internal static void Clear() { profile = null; }
 
 	public static void AppRequest(string message, string[] to, string filters, string[] excludeIds, int? maxRecipients, string data, string title, FacebookDelegate callback)
 	{

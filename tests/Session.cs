@@ -21,7 +21,17 @@ public sealed class Session
 		CultureInfo.CurrentCulture = new CultureInfo("en-US");
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", PrefsFile);
 		PlayerPrefs.Unload();
-		if (!keepSave) { PlayerPrefs.DeleteAll(); PlayerPrefs.Save(); }
+		if (!keepSave)
+		{
+			PlayerPrefs.DeleteAll();
+			PlayerPrefs.Save();
+			com.shephertz.app42.paas.sdk.csharp.Server.Clear();
+			fb_leaderboard.fblogin = false;
+			fb_leaderboard.submitscore = 0;
+			fb_leaderboard.fList.Clear();
+			fb_leaderboard.FBprofile.Clear();
+		}
+		FB.Clear();
 		Unibiller.Clear();
 		UnityEngine.Random.seed = 7;
 		Engine.Output = line => Log.AppendLine(line);

@@ -19,6 +19,7 @@ namespace UnityEngine
 		static List<Object> destroyQueue = new List<Object>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
 		static List<Invocation> invocations = new List<Invocation>();
+		static List<(int frame, Action action)> answers = new List<(int, Action)>();
 		static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 		static bool building;
 		static string pendingScene;
@@ -43,6 +44,7 @@ namespace UnityEngine
 			destroyQueue = new List<Object>();
 			coroutines = new List<Coroutine>();
 			invocations = new List<Invocation>();
+			answers = new List<(int, Action)>();
 			contacts = new HashSet<(Collider, Collider)>();
 			pendingScene = null;
 			SceneName = null;
@@ -131,6 +133,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in Behaviours()) if (mb.started && Runs(mb)) Send(mb, "Update");
 			RunCoroutines();
 			RunInvocations();
+			RunAnswers();
 			EndOfFrame();
 			Input.EndFrame();
 		}
@@ -422,6 +425,21 @@ namespace UnityEngine
 				if (time < i.at - 1e-9) continue;
 				invocations.Remove(i);
 				if (!i.owner.destroyed) CallMethod(i.owner, i.method, new object[0]);
+			}
+		}
+
+		/// <summary>For the stand-ins: runs the action a frame later, as an answer from the network comes
+		/// after what the frame that asked for it destroyed is gone.</summary>
+		internal static void NextFrame(Action action) { answers.Add((frame, action)); }
+
+		static void RunAnswers()
+		{
+			List<(int frame, Action action)> due = answers.FindAll(a => a.frame < frame - 1);
+			answers.RemoveAll(a => a.frame < frame - 1);
+			foreach ((int f, Action action) in due)
+			{
+				try { action(); }
+				catch (Exception e) { LogException(e); }
 			}
 		}
 
