@@ -34,8 +34,12 @@ namespace Host
 			gui.revivePickup = Inactive("RevivePickup", gui.transform);
 			gui.revive = Inactive("Revive", gui.transform);
 			gui.powerupIcons = new List<Transform>();
-			Transform icons = Make.Object("Powerups", gui.transform, -6, -4.5f).transform;
-			foreach (string p in new[] { "Magnet", "Shield", "Boost", "Revive" }) gui.powerupIcons.Add(Inactive(p, icons));
+			Transform icons = Make.Object("Powerups", gui.transform).transform;
+			foreach (string p in new[] { "Magnet", "Shield", "Boost", "Revive" })
+			{
+				gui.powerupIcons.Add(Inactive(p, icons));
+				gui.powerupIcons[gui.powerupIcons.Count - 1].localPosition = new Vector3(-6, -4.5f, 0);
+			}
 			gui.powerupMovement = 1;
 			gui.powerupMovementTime = 0.5f;
 			gui.spaceBetween = 1.2f;
