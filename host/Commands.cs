@@ -77,7 +77,7 @@ namespace Host
 		{
 			dfControl control = go.GetComponent<dfControl>();
 			if (control != null && !(control.IsShown && control.IsEnabled)) throw new HostError(PathOf(go) + " is not shown or not enabled");
-			Engine.SendToObject(go, "OnMouseDown", control, new dfMouseEventArgs(control));
+			Engine.SendToObject(go, "OnMouseDown", control, new dfMouseEventArgs());
 		}
 
 		static Component ComponentOf(GameObject go, string typeName)
@@ -113,7 +113,7 @@ namespace Host
 		static object Fill(GameObject go, Type t)
 		{
 			dfControl control = go.GetComponent<dfControl>();
-			return t == typeof(dfMouseEventArgs) ? new dfMouseEventArgs(control) : control;
+			return t == typeof(dfMouseEventArgs) ? new dfMouseEventArgs() : control;
 		}
 
 		static void Set(GameObject go, string target, string value)

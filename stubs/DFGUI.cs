@@ -42,8 +42,4 @@ public class dfDropdown : dfControl
 }
 public class dfFollowObject : MonoBehaviour { public GameObject attach; }
 
-public class dfMouseEventArgs
-{
-	public readonly dfControl Source;
-	public dfMouseEventArgs(dfControl source) { Source = source; }
-}
+public class dfMouseEventArgs { }

@@ -11,8 +11,8 @@ public enum UnibillState { SUCCESS, CRITICAL_ERROR }
 
 public class PurchasableItem
 {
-	public readonly string Id, name;
-	public PurchasableItem(string id, string name) { Id = id; this.name = name; }
+	public readonly string Id;
+	public PurchasableItem(string id) { Id = id; }
 }
 
 public class PurchaseEvent
@@ -31,7 +31,7 @@ public static class Unibiller
 	public static event Action<PurchaseEvent> onPurchaseCompleteEvent;
 	public static PurchasableItem[] AllPurchasableItems { get; private set; } = new PurchasableItem[0];
 
-	/// <summary>Reads the items, in order, from the inventory's "items" list of {"id", "name"}.</summary>
+	/// <summary>Reads the items, in order, from the ids in the inventory's "items" list.</summary>
 	public static void Initialise()
 	{
 		TextAsset inventory = Resources.Load("unibillInventory.json") as TextAsset;
@@ -39,7 +39,7 @@ public static class Unibiller
 		List<PurchasableItem> items = new List<PurchasableItem>();
 		using (JsonDocument doc = JsonDocument.Parse(inventory.text))
 			foreach (JsonElement item in doc.RootElement.GetProperty("items").EnumerateArray())
-				items.Add(new PurchasableItem(item.GetProperty("id").GetString(), item.GetProperty("name").GetString()));
+				items.Add(new PurchasableItem(item.GetProperty("id").GetString()));
 		AllPurchasableItems = items.ToArray();
 		onBillerReady?.Invoke(UnibillState.SUCCESS);
 	}

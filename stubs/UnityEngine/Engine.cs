@@ -57,11 +57,6 @@ namespace UnityEngine
 		}
 
 		public static void RegisterScene(string name, int index, Action build) { scenes[name] = new Scene { index = index, build = build }; }
-		public static string SceneNameOf(int index)
-		{
-			foreach (KeyValuePair<string, Scene> s in scenes) if (s.Value.index == index) return s.Key;
-			return null;
-		}
 		internal static void RequestScene(string name)
 		{
 			if (!scenes.ContainsKey(name)) { Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings."); return; }
@@ -109,7 +104,7 @@ namespace UnityEngine
 
 		// ---- frames -------------------------------------------------------------------------
 
-		public const float FixedStep = 1f / 60f;
+		internal const float FixedStep = 1f / 60f;
 
 		/// <summary>One frame: Start, FixedUpdate and physics, Update, coroutines, Invoke, then the end
 		/// of the frame (destroyed objects go, a requested scene loads).</summary>
@@ -323,7 +318,7 @@ namespace UnityEngine
 
 		/// <summary>Sends a message as Unity does: a missing method is fine, an IEnumerator result runs
 		/// as a coroutine, and an exception is logged while the frame goes on.</summary>
-		public static void Send(MonoBehaviour mb, string message, params object[] args)
+		internal static void Send(MonoBehaviour mb, string message, params object[] args)
 		{
 			MethodInfo m = FindMessage(mb.GetType(), message, args.Length);
 			if (m == null) return;
@@ -454,7 +449,7 @@ namespace UnityEngine
 			foreach (Object o in FindAll(typeof(Rigidbody)))
 			{
 				Rigidbody body = (Rigidbody)o;
-				if (!body.isKinematic) body.transform.position += body.velocity * Time.deltaTime;
+				body.transform.position += body.velocity * Time.deltaTime;
 			}
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			List<(Collider, Collider)> entered = new List<(Collider, Collider)>();

@@ -112,7 +112,7 @@ namespace UnityEngine
 		internal Transform parentValue;
 		internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 localPosition { get; set; }
-		public Quaternion localRotation { get; set; } = Quaternion.identity;
+		internal Quaternion localRotation { get; set; } = Quaternion.identity;
 		public Vector3 localScale { get; set; } = Vector3.one;
 
 		/// <summary>Setting the parent keeps the world position, as Unity 4 does.</summary>
@@ -130,7 +130,7 @@ namespace UnityEngine
 				rotation = worldRotation;
 			}
 		}
-		public Transform root { get { return parentValue == null ? this : parentValue.root; } }
+		internal Transform root { get { return parentValue == null ? this : parentValue.root; } }
 		public Vector3 position
 		{
 			get { return parentValue == null ? localPosition : parentValue.position + localPosition; }
@@ -205,8 +205,5 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	/// <summary>Scene loads happen at the end of the frame; the operation counts as done at once.</summary>
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get { return true; } }
-	}
+	public class AsyncOperation : YieldInstruction { }
 }

@@ -6,7 +6,6 @@ namespace UnityEngine
 	{
 		public float mass = 1;
 		public Vector3 velocity;
-		public bool isKinematic;
 		/// <summary>Adds force / mass x fixedDeltaTime to the velocity, as one physics step of the force.</summary>
 		public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
 	}
@@ -46,7 +45,7 @@ namespace UnityEngine
 		public GameObject gameObject { get { return collider.gameObject; } }
 	}
 
-	public struct RaycastHit { public Collider collider; }
+	public struct RaycastHit { }
 	public struct RaycastHit2D { public Collider2D collider; public Vector2 point; }
 
 	public static class Physics

@@ -11,7 +11,7 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)Engine.time; } }
 		public static float deltaTime { get; internal set; }
-		public static float fixedDeltaTime { get { return Engine.FixedStep; } }
+		internal static float fixedDeltaTime { get { return Engine.FixedStep; } }
 		public static float timeSinceLevelLoad { get { return (float)(Engine.time - Engine.levelLoadTime); } }
 		/// <summary>Frame time that timeScale does not change.</summary>
 		public static float realtimeSinceStartup { get { return (float)Engine.realTime; } }
@@ -124,9 +124,8 @@ namespace UnityEngine
 	/// texture as it was.</summary>
 	public class WWW
 	{
-		public readonly string url, error;
-		public WWW(string url) { this.url = url; error = "no network: " + url; }
-		public bool isDone { get { return true; } }
+		public readonly string error;
+		public WWW(string url) { error = "no network: " + url; }
 		public void LoadImageIntoTexture(Texture2D texture) { }
 	}
 

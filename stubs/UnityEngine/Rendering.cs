@@ -6,8 +6,7 @@ namespace UnityEngine
 	public enum TextureFormat { RGB24 }
 	public class Texture2D : Texture
 	{
-		public readonly int width, height;
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
 	}
 	public class Sprite : Object { }
 
@@ -17,7 +16,7 @@ namespace UnityEngine
 		public Texture mainTexture;
 		public Vector2 textureOffset, textureScale = new Vector2(1, 1);
 		public Material() { }
-		public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; textureOffset = source.textureOffset; textureScale = source.textureScale; }
+		internal Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; textureOffset = source.textureOffset; textureScale = source.textureScale; }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { textureOffset = offset; }
 		public void SetTextureScale(string propertyName, Vector2 scale) { textureScale = scale; }
 	}
@@ -26,7 +25,6 @@ namespace UnityEngine
 	{
 		internal Material shared;
 		bool own;
-		public bool enabled = true;
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
 		/// <summary>The renderer's own copy of its material, made on first use, as in Unity.</summary>
@@ -39,7 +37,6 @@ namespace UnityEngine
 			}
 			set { shared = value; own = true; }
 		}
-		public Material sharedMaterial { get { return shared; } set { shared = value; own = false; } }
 		internal override void Cloned() { own = false; }
 	}
 
@@ -81,8 +78,8 @@ namespace UnityEngine
 	/// position map screen pixels to world units.</summary>
 	public class Camera : Behaviour
 	{
-		public const int pixelWidth = 1280, pixelHeight = 720;
-		public float orthographicSize = 3.6f;
+		const int pixelWidth = 1280, pixelHeight = 720;
+		const float orthographicSize = 3.6f;
 		float PixelsPerUnit { get { return pixelHeight / (2 * orthographicSize); } }
 		/// <summary>The live camera tagged MainCamera.</summary>
 		public static Camera main
