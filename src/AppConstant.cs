@@ -12,7 +12,7 @@ public class AppConstant {
 	
 	public static string apiKey = "APP42_API_KEY";
 	public static string secretKey = "APP42_SECRET_KEY";
-	public static string GameName = "RoadOfRage";
+	public static string GameName = "HighScores";
 	
 	public static ServiceAPI GetServce(){
 		return new ServiceAPI(apiKey, secretKey);

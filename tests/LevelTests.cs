@@ -30,6 +30,27 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void EnemiesSpawnAtTheirKindsMarkers()
+	{
+		Session game = Session.Level(0, 0);
+		game.EmptyTimeline();
+		EnemyManager enemies = game.Find<EnemyManager>();
+		Vector3 Spawned(EnemyManager.EnemyUnit unit)
+		{
+			enemies.SpawnEnemy(unit);
+			return enemies.CurrentEnemies.Last().transform.position;
+		}
+		Vector3 ground = Spawned(enemies.Soldier), right = Spawned(enemies.Jetpack), left = Spawned(enemies.Jetpack2), boss = Spawned(enemies.BossTank);
+		Assert.Equal((8f, -1.5f), (ground.x, ground.y));
+		Assert.Equal(8, right.x);
+		Assert.InRange(right.y, 1, 3);
+		Assert.Equal(-8, left.x);
+		Assert.InRange(left.y, 1.4f, 3.4f);
+		Assert.Equal((9f, -1.3f), (boss.x, boss.y));
+		Assert.False(enemies.Soldier.clone);
+	}
+
+	[Fact]
 	public void TheConvoyTakesTheUnlockedSlotsAndScalesDamageByUpgradesAndTheBestModifier()
 	{
 		Session game = Session.Level(0, 0, a => a.Classes.Car2.myUpgrades.weaponUpgradeCount = 3, V.Car12, V.Car11, V.Bus41);

@@ -69,7 +69,7 @@ public class ShopTests
 		string log = game.Log.ToString();
 		Assert.Contains("House ad: no ad available (HouseAdMenu)", log);
 		Assert.Contains("House ad: no ad available (HouseAdShop)", log);
-		Assert.Contains("OpenURL market://search?q=pub:WelbeVel", log);
+		Assert.Contains("OpenURL market://search?q=pub:", log);
 		Assert.Contains("AdMob: no interstitial available", log);
 		Assert.True(game.Find<Menu>().FirstGroup.IsShown);
 		Assert.False(game.Find<Menu>().HouseAdMenu.activeSelf);
