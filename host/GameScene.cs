@@ -51,7 +51,7 @@ namespace Host
 			uavBar.MaxValue = 100;
 			uavBar.gameObject.AddComponent<dfFollowObject>();
 			uavBar.enabled = false;
-			GameObject ad = Make.Sprite("AdPanel", ui, "house_ad", 0, -3.3f).gameObject;
+			GameObject ad = Make.Sprite("AdPanel", null, "house_ad", 0, -3.3f).gameObject;
 			Make.Box(Make.Object("Ad", ad.transform), 2, 1).gameObject.AddComponent<Ad>();
 
 			EnemyManager enemies = Make.Add<EnemyManager>("EnemyManager");

@@ -9,7 +9,8 @@ public class CountryDetection : MonoBehaviour {
 	public string countryCode = "XX";
 	
 	void Awake () {
-		string region = CultureInfo.CurrentCulture.Name == string.Empty ? string.Empty : new RegionInfo(CultureInfo.CurrentCulture.Name).TwoLetterISORegionName;
+		string culture = CultureInfo.CurrentCulture.Name;
+		string region = culture == string.Empty ? string.Empty : new RegionInfo(CultureInfo.CreateSpecificCulture(culture).Name).TwoLetterISORegionName;
 		countryCode = region.Length == 2 && region != "IV" ? region : "XX";
 	}
 }

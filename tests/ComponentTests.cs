@@ -88,6 +88,7 @@ public class ComponentTests
 
 		game.Do("call AdPanel/Ad Ad.SetDestroy", "wait 1.2");
 		Assert.Equal("Menu", Engine.SceneName);
+		Assert.Null(GameObject.Find("SpecialButton1"));
 		Assert.NotNull(GameObject.Find("mainTheme"));
 		game.Do("click AdPanel/Ad");
 		Assert.Null(GameObject.Find("AdPanel"));

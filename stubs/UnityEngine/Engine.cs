@@ -480,12 +480,6 @@ namespace UnityEngine
 		internal static Object Clone(Object original, Vector3? position, Quaternion rotation)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-			if (!(original is GameObject) && !(original is Component))
-			{
-				Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-				CopyAll(original, copy, new Dictionary<object, object>());
-				return copy;
-			}
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<GameObject> made = new List<GameObject>();
