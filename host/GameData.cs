@@ -130,11 +130,11 @@ namespace Host
 		static bool Named(Unit u, params string[] parts) { foreach (string p in parts) if (u.ToString().Contains(p)) return true; return false; }
 
 		/// <summary>Every unit's settings; what a unit does follows from its name.</summary>
-		public static EnemyManager.EnemyUnit UnitData(Unit u, GameObject prefab, GameObject explosion, GameObject megaExplosion, GameObject rocket, GameObject grenade, GameObject barrel)
+		public static EnemyManager.EnemyUnit UnitData(Unit u, GameObject explosion, GameObject megaExplosion, GameObject rocket, GameObject grenade, GameObject barrel)
 		{
 			int tier = (int)u / 6;
 			EnemyManager.EnemyUnit unit = new EnemyManager.EnemyUnit { health = 15 + 10 * tier, damage = 1 + tier / 2f, shootFrequency = 2, shootDelay = 1,
-				rewardModifier = 1 + tier * 0.5f, speed = 1, canMove = true, prefab = prefab, destroyEffect = explosion, LineRendererMaterial = new Material { name = "enemy beam" } };
+				rewardModifier = 1 + tier * 0.5f, speed = 1, canMove = true, destroyEffect = explosion, LineRendererMaterial = new Material { name = "enemy beam" } };
 			unit.canFly = Named(u, "Jetpack", "Helicopter", "Apache", "Airfighter", "Jetfighter", "Transport");
 			unit.spawnsRight = !Named(u, "Jetpack2", "Airfighter2");
 			if (Named(u, "Rockets", "Apache")) { unit.shootsProjectiles = true; unit.projectile = rocket; }

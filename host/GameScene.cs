@@ -12,9 +12,7 @@ namespace Host
 	{
 		public static void Build()
 		{
-			GameObject camera = Make.Object("Main Camera", null, 0, 0, "MainCamera");
-			camera.AddComponent<Camera>();
-			camera.transform.localPosition = new Vector3(0, 0, -10);
+			GameObject camera = Make.Camera();
 			Transform ui = Make.Object("UI Root").transform;
 			Player[] players = new Player[3];
 			for (int i = 0; i < 3; i++) players[i] = PlayerObject(i, ui);
@@ -162,11 +160,11 @@ namespace Host
 			{
 				System.Reflection.FieldInfo field = typeof(EnemyManager).GetField(u.ToString());
 				if (field == null) continue;
-				GameObject prefab = EnemyPrefab(u);
-				EnemyManager.EnemyUnit unit = GameData.UnitData(u, prefab, explosion, mega, rocket, grenade, barrel);
+				EnemyManager.EnemyUnit unit = GameData.UnitData(u, explosion, mega, rocket, grenade, barrel);
+				unit.prefab = EnemyPrefab(u, unit);
 				field.SetValue(enemies, unit);
-				Pool(pools.EnemyPool, prefab);
-				if (prefab.GetComponent<BossRobot>() != null) BossParts(prefab.GetComponent<BossRobot>(), unit);
+				Pool(pools.EnemyPool, unit.prefab);
+				if (unit.prefab.GetComponent<BossRobot>() != null) BossParts(unit.prefab.GetComponent<BossRobot>(), unit);
 			}
 		}
 
@@ -187,11 +185,12 @@ namespace Host
 			return Make.Prefab(go);
 		}
 
-		/// <summary>An enemy: the script, a collider tagged Obstacle, sprite, fire points, beam, special
-		/// effect and fall point; a "Shield" child where the unit carries one; a heal blob on healers.</summary>
-		static GameObject EnemyPrefab(Unit u)
+		/// <summary>An enemy shaped by its unit's settings: the script, a collider tagged Obstacle, sprite,
+		/// fire points, beam, special effect and fall point; a "Shield" child where the unit carries one;
+		/// a heal blob on healers.</summary>
+		static GameObject EnemyPrefab(Unit u, EnemyManager.EnemyUnit unit)
 		{
-			bool flies = u.ToString().Contains("Jet") || u.ToString().Contains("Heli") || u.ToString().Contains("Apache") || u.ToString().Contains("fighter") || u.ToString().StartsWith("Transport");
+			bool flies = unit.canFly;
 			GameObject go = Make.Object(u.ToString(), null, 0, flies ? 2 : -1.5f, "Obstacle");
 			Enemy enemy = u == Unit.BossRobot ? go.AddComponent<BossRobot>() : go.AddComponent<Enemy>();
 			enemy.myType = u;
@@ -203,7 +202,7 @@ namespace Host
 			Make.Add<ParticleSystem>("SpecialEffect", go.transform);
 			Make.Object("FallPosition", go.transform, 0, -0.4f);
 			Unit child = GameData.ChildOf(u);
-			if (u == Unit.Monstertruck || u == Unit.Monstertruck2 || u == Unit.SolarRobot || u == Unit.BossSolarTruck || u == Unit.Robot || u == Unit.Robot2)
+			if (unit.hasChild)
 			{
 				GameObject shield = Make.Object("Shield", go.transform, -1, 0, "Obstacle");
 				Enemy part = shield.AddComponent<Enemy>();
@@ -214,7 +213,7 @@ namespace Host
 				else shield.AddComponent<Shield>();
 				shield.SetActive(false);
 			}
-			if (u == Unit.Pickup2 || u == Unit.Pickup3)
+			if (unit.specialFunction == EnemyManager.SpecialFunction.Healing)
 			{
 				HealBlob blob = Make.Add<HealBlob>("HealBlob", go.transform, -2, 1);
 				blob.target = go.transform;

@@ -9,7 +9,7 @@ namespace Host
 	{
 		public static void Build()
 		{
-			Make.Object("Main Camera", null, 0, 0, "MainCamera").AddComponent<Camera>();
+			Make.Camera();
 			Transform ui = Make.Object("UI Root").transform;
 			fb_leaderboard board = Make.Add<fb_leaderboard>("fb_leaderboard");
 			Make.Add<CountryDetection>("countryinfo");

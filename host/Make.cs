@@ -14,6 +14,15 @@ namespace Host
 			return go;
 		}
 
+		/// <summary>The camera tagged MainCamera, ten units in front of the scene.</summary>
+		public static GameObject Camera()
+		{
+			GameObject go = Object("Main Camera", null, 0, 0, "MainCamera");
+			go.transform.localPosition = new Vector3(0, 0, -10);
+			go.AddComponent<UnityEngine.Camera>();
+			return go;
+		}
+
 		public static T Add<T>(string name, Transform parent = null, float x = 0, float y = 0) where T : Component
 		{
 			return Object(name, parent, x, y).AddComponent<T>();

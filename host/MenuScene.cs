@@ -9,7 +9,7 @@ namespace Host
 	{
 		public static void Build()
 		{
-			Make.Object("Main Camera", null, 0, 0, "MainCamera").AddComponent<Camera>().transform.localPosition = new Vector3(0, 0, -10);
+			Make.Camera();
 			Transform root = Make.Object("UI Root").transform;
 			Menu menu = Make.Add<Menu>("Menu");
 			menu.gameClassesPrefab = GameData.GameClassesPrefab();

@@ -9,7 +9,7 @@ namespace Host
 	{
 		public static void Build()
 		{
-			Make.Object("Main Camera", null, 0, 0, "MainCamera").AddComponent<Camera>();
+			Make.Camera();
 			MainMenu main = Make.Add<MainMenu>("MainMenu");
 			Transform t = main.transform;
 			main.overlay = Renderer("Overlay", t, 0);

@@ -31,15 +31,16 @@ namespace com.shephertz.app42.paas.sdk.csharp
 		internal static readonly Dictionary<string, string> games = new Dictionary<string, string>();
 		internal static readonly List<Entry> scores = new List<Entry>();
 		internal static readonly List<string> pushLog = new List<string>();
-		internal static string dbName, loggedInUser;
+		internal static string loggedInUser;
 
 		/// <summary>For the tests only: an empty server.</summary>
-		internal static void Clear() { users.Clear(); games.Clear(); scores.Clear(); pushLog.Clear(); dbName = loggedInUser = null; }
+		internal static void Clear() { users.Clear(); games.Clear(); scores.Clear(); pushLog.Clear(); loggedInUser = null; }
 	}
 
 	public static class App42API
 	{
-		public static void SetDbName(string dbName) { Server.dbName = dbName; }
+		/// <summary>One database here: the JSON objects are kept with the scores whatever its name.</summary>
+		public static void SetDbName(string dbName) { }
 		/// <summary>The user last created or authenticated.</summary>
 		public static string GetLoggedInUser() { return Server.loggedInUser; }
 		public static PushNotificationService BuildPushNotificationService() { return new PushNotificationService(); }

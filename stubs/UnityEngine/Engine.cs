@@ -25,7 +25,6 @@ namespace UnityEngine
 		static string pendingScene;
 		internal static int frame;
 		internal static double time, realTime, levelLoadTime;
-		internal static Action quitHandler;
 
 		/// <summary>Where Debug.Log and the engine's own lines go.</summary>
 		public static Action<string> Output = Console.WriteLine;
@@ -73,13 +72,10 @@ namespace UnityEngine
 		public static GameObject MakePrefab(GameObject root)
 		{
 			MarkPrefab(root.transform);
-			pending.Remove(root);
-			objects.Remove(root);
 			return root;
 		}
 		static void MarkPrefab(Transform t)
 		{
-			t.gameObject.prefab = true;
 			t.gameObject.live = false;
 			pending.Remove(t.gameObject);
 			objects.Remove(t.gameObject);

@@ -49,7 +49,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool activeSelfValue = true, prefab, live, keep;
+		internal bool activeSelfValue = true, live, keep;
 		readonly Transform ownTransform;
 		public string tag = "Untagged";
 		public int layer;
