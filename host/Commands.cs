@@ -184,6 +184,8 @@ namespace Host
 				else if (c is dfDropdown dropdown) text += " {" + (dropdown.SelectedIndex < dropdown.Items.Length ? dropdown.Items[dropdown.SelectedIndex] : "") + "}";
 				else if (c is UILabel ui) text += " \"" + ui.text + "\"";
 				else if (c is TextMesh mesh) text += " \"" + mesh.text + "\"";
+				else if (c is SpriteRenderer renderer) text += (renderer.sprite != null ? " <" + renderer.sprite.name + ">" : string.Empty)
+					+ (renderer.color.a < 1 ? string.Format(CultureInfo.InvariantCulture, " alpha {0:0.##}", renderer.color.a) : string.Empty);
 			}
 			return text;
 		}

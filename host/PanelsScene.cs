@@ -13,6 +13,7 @@ namespace Host
 			MainMenu main = Make.Add<MainMenu>("MainMenu");
 			Transform t = main.transform;
 			main.overlay = Renderer("Overlay", t, 0);
+			main.overlay.color = new Color(0, 0, 0, 0);
 			main.arrowButton = Renderer("ArrowButton", t, 3);
 			main.audioButton = Renderer("AudioButton", t, -3);
 			main.header = Make.Object("Header", t, 0, 4).transform;
