@@ -216,8 +216,9 @@ public class PanelTests
 	{
 		Session game = new Session("Panels");
 		game.Do("call KGFCustomGUITutorial KGFCustomGUITutorial.GetName", "call KGFCustomGUITutorial KGFCustomGUITutorial.GetHeaderName", "call KGFCustomGUITutorial KGFCustomGUITutorial.GetIcon");
-		Assert.Contains("GetName\nKGFCustomGUITutorial\n", game.Log.ToString().Replace("\r", ""));
-		Assert.Contains("GetHeaderName\nCustom GUI Tutorial\n", game.Log.ToString().Replace("\r", ""));
-		Assert.Contains("GetIcon\nnull\n", game.Log.ToString().Replace("\r", ""));
+		string log = game.Log.ToString().Replace("\r", "");
+		Assert.Contains("GetName\nKGFCustomGUITutorial\n", log);
+		Assert.Contains("GetHeaderName\nCustom GUI Tutorial\n", log);
+		Assert.Contains("GetIcon\nnull\n", log);
 	}
 }
