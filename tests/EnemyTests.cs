@@ -91,6 +91,16 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void LeavingTheLevelWithAShieldAliveRunsItsOnDisableWithoutError()
+	{
+		Session game = Quiet(V.Pickup22);
+		game.Put(Unit(game, U.Monstertruck), 3, -1.2f);
+		game.Do("click Quit", "wait 1.5", "click Continue", "wait 1");
+		Assert.Equal(0, Application.loadedLevel);
+		Assert.DoesNotContain("NullReferenceException", game.Log.ToString());
+	}
+
+	[Fact]
 	public void AnOwnShieldAbsorbsHitsPassesTheOverflowToHealthAndRegrows()
 	{
 		Session game = Quiet();

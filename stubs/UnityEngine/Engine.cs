@@ -234,9 +234,9 @@ namespace UnityEngine
 			{
 				bool active = go.activeInHierarchy && go.live;
 				foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
+				foreach (Component c in go.components.ToArray()) if (active && c is MonoBehaviour mb && mb.enabledValue && mb.awoken) Send(mb, "OnDisable");
 				foreach (Component c in go.components.ToArray())
 				{
-					if (active && c is MonoBehaviour mb && mb.enabledValue && mb.awoken) Send(mb, "OnDisable");
 					if (c is MonoBehaviour m) StopCoroutines(m);
 					c.destroyed = true;
 				}
