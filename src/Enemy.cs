@@ -169,6 +169,8 @@ public class Enemy : MonoBehaviour {
 					getRandomMovementPosition();
 				} else if (!doingOneShotSpecial && thisUnit.specialFunction == EnemyManager.SpecialFunction.Creeper && Vector3.Distance(transform.position, targetPosition) < .05f) {
 					DoSecondSpecial();
+				} else if (doingOneShotSpecial && thisUnit.specialFunctionSecond == EnemyManager.SpecialFunction.DropWall && Vector3.Distance(transform.position, targetPosition) < .05f) {
+					collider.enabled = true;
 				}
 			}
 

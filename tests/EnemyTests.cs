@@ -153,7 +153,7 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void ACreeperReachingItsPointDropsItsWallToTheGround()
+	public void ACreeperReachingItsPointDropsItsWallToTheGroundAndCanBeHitOnceDown()
 	{
 		Session game = Quiet();
 		Enemy robot = game.Put(Unit(game, U.Robot), 8, 3);
@@ -161,12 +161,15 @@ public class EnemyTests
 		Enemy wall = robot.transform.Find("Shield").GetComponent<Enemy>();
 		Assert.NotNull(wall.GetComponent<Wall>());
 		Assert.Contains(wall.gameObject, game.Game.enemyManager.CurrentEnemies);
-		game.Do("wait 12");
-		Assert.True(robot.doingOneShotSpecial);
+		for (int i = 0; i < 300 && !robot.doingOneShotSpecial; i++) game.Do("wait 0.05");
 		Assert.False(robot.sprite.activeSelf);
 		Assert.False(robot.collider.enabled);
+		game.Do("wait 1");
 		Assert.Equal(-1.5f + 0.4f, robot.transform.position.y, 1);
+		Assert.True(robot.collider.enabled);
 		Assert.True(wall.gameObject.activeInHierarchy);
+		game.Do("mouse 1280 240", "wait 20");
+		Assert.Empty(game.Game.enemyManager.CurrentEnemies);
 	}
 
 	[Fact]
