@@ -47,6 +47,7 @@ namespace Host
 			}
 			catch (HostError e) { Engine.Output(e.Message); }
 			catch (IndexOutOfRangeException) { Engine.Output("missing argument: " + line); }
+			catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException || e is OverflowException) { Engine.Output("cannot convert: " + e.Message); }
 		}
 
 		/// <summary>The line's words; a "quoted part" is one word, for names with spaces.</summary>
@@ -94,12 +95,25 @@ namespace Host
 		{
 			string[] parts = target.Split('.');
 			Component c = ComponentOf(go, parts[0]);
-			MethodInfo method = c.GetType().GetMethods(Members).Where(m => m.Name == parts[1])
-				.OrderBy(m => Math.Abs(m.GetParameters().Count(p => !Automatic(p.ParameterType)) - args.Length)).FirstOrDefault();
-			if (method == null) throw new HostError(parts[0] + " has no method " + parts[1]);
-			int next = 0;
-			object[] values = method.GetParameters().Select(p => Automatic(p.ParameterType) ? Fill(go, p.ParameterType)
-				: next < args.Length ? Convert(args[next++], p.ParameterType) : (p.HasDefaultValue ? p.DefaultValue : null)).ToArray();
+			MethodInfo[] methods = c.GetType().GetMethods(Members).Where(m => m.Name == parts[1])
+				.OrderBy(m => Math.Abs(m.GetParameters().Count(p => !Automatic(p.ParameterType)) - args.Length)).ToArray();
+			if (methods.Length == 0) throw new HostError(parts[0] + " has no method " + parts[1]);
+			MethodInfo method = null;
+			object[] values = null;
+			Exception refused = null;
+			foreach (MethodInfo candidate in methods)
+			{
+				int next = 0;
+				try
+				{
+					values = candidate.GetParameters().Select(p => Automatic(p.ParameterType) ? Fill(go, p.ParameterType)
+						: next < args.Length ? Convert(args[next++], p.ParameterType) : (p.HasDefaultValue ? p.DefaultValue : null)).ToArray();
+					method = candidate;
+					break;
+				}
+				catch (Exception e) { refused = e; }
+			}
+			if (method == null) throw new HostError("cannot convert the arguments of " + target + ": " + refused.Message);
 			try
 			{
 				object result = method.Invoke(c, values);

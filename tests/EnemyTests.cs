@@ -101,6 +101,17 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void ATypedCallReachesTheOverloadItsArgumentsConvertToAndRefusesOtherText()
+	{
+		Session game = Quiet();
+		Enemy soldier = game.Put(Unit(game, U.Soldier), 3, -1.5f);
+		string path = Host.Commands.PathOf(soldier.gameObject);
+		game.Do("call " + path + " Enemy.GetDamage 10", "call " + path + " Enemy.GetDamage ten");
+		Assert.Equal(5, soldier.thisUnit.health);
+		Assert.Contains("cannot convert the arguments of Enemy.GetDamage", game.Log.ToString());
+	}
+
+	[Fact]
 	public void AnOwnShieldAbsorbsHitsPassesTheOverflowToHealthAndRegrows()
 	{
 		Session game = Quiet();
