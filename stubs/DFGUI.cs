@@ -40,6 +40,12 @@ public class dfDropdown : dfControl
 	public string[] Items = new string[0];
 	public int SelectedIndex;
 }
-public class dfFollowObject : MonoBehaviour { public GameObject attach; }
+public class dfFollowObject : MonoBehaviour
+{
+	public GameObject attach;
+
+	// Keeps the control on the attached object while enabled.
+	void Update() { if (attach != null) transform.position = attach.transform.position; }
+}
 
 public class dfMouseEventArgs { }

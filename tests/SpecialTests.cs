@@ -141,6 +141,7 @@ public class SpecialTests
 		Assert.Equal(15, weak.thisUnit.health);
 		Assert.InRange(300 - strong.thisUnit.health, 5 * uav.damage, 10 * uav.damage);
 		Assert.InRange(bar.Value, 85, 90);
+		Assert.True(Vector3.Distance(uav.transform.position, bar.transform.position) < 0.1f);
 		game.Do("wait 7.1");
 		Assert.True(uav == null);
 		Assert.False(bar.enabled);
