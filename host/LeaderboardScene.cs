@@ -21,7 +21,7 @@ namespace Host
 				button.AddComponent<UIButton>();
 				button.AddComponent<UILabel>().text = buttons[i];
 			}
-			Make.Add<loadcountryimage>("countryimg", ui.Find("Country Scores"));
+			Make.Add<loadcountryimage>("countryimg", ui.Find("Country Scores")).loadnowimg = string.Empty;
 			Transform view = Make.Add<UIScrollView>("ScrollViewfb", ui, 1, 3).transform;
 			board.grid = Make.Add<UIGrid>("ScrollView", view).gameObject;
 			Make.Add<UIScrollBar>("FBfriendsScroll Bar", ui, 6, 0);

@@ -1,8 +1,8 @@
 // Stand-in for the Facebook SDK (sign-in): Init answers at once; Login signs in the local player
 // whose profile (the JSON a "/me?fields=..." request answers) is read from the file named by the
 // environment variable FACEBOOK_PROFILE; without that file the login is cancelled. API answers
-// "/me" with that profile and "/<id>" with the id and name of the player or of a friend the
-// profile lists, a frame later as a web request would; AppRequest and Feed succeed. MiniJSON's parsing is handed to System.Text.Json.
+// "/me" with that profile and "/<id>" with the id and name of the player, of a friend the
+// profile lists or of anyone who signed in since the start, a frame later as a web request would; AppRequest and Feed succeed. MiniJSON's parsing is handed to System.Text.Json.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -18,6 +18,7 @@ public static class FB
 {
 	static Dictionary<string, object> profile;
 	static string profileText;
+	static readonly Dictionary<string, string> signedIn = new Dictionary<string, string>();
 
 	public static bool IsLoggedIn { get { return profile != null; } }
 	public static string UserId { get { return IsLoggedIn ? profile["id"].ToString() : string.Empty; } }
@@ -31,6 +32,7 @@ public static class FB
 		if (string.IsNullOrEmpty(file) || !File.Exists(file)) { profile = null; callback(new FBResult("{\"is_logged_in\":false}")); return; }
 		profileText = File.ReadAllText(file);
 		profile = (Dictionary<string, object>)Facebook.MiniJSON.Json.Deserialize(profileText);
+		signedIn[UserId] = profile["name"].ToString();
 		callback(new FBResult("{\"is_logged_in\":true,\"user_id\":\"" + UserId + "\"}"));
 	}
 
@@ -60,12 +62,13 @@ public static class FB
 	{
 		if (!IsLoggedIn) return new FBResult(string.Empty, "An active access token must be used");
 		if (path == "me") return new FBResult(profileText);
-		foreach (KeyValuePair<string, string> person in People())
-			if (person.Key == path) return new FBResult(JsonSerializer.Serialize(new Dictionary<string, string> { { "id", person.Key }, { "name", person.Value } }));
+		Dictionary<string, string> known = new Dictionary<string, string>(signedIn);
+		foreach (KeyValuePair<string, string> person in People()) known[person.Key] = person.Value;
+		if (known.TryGetValue(path, out string name)) return new FBResult(JsonSerializer.Serialize(new Dictionary<string, string> { { "id", path }, { "name", name } }));
 		return new FBResult(string.Empty, "Unsupported get request: " + path);
 	}
 
-	/// <summary>For the tests only: nobody is signed in, as in a new start.</summary>
+	/// <summary>For the tests only: nobody is signed in now; who signed in before stays known.</summary>
 	internal static void Clear() { profile = null; }
 
 	public static void AppRequest(string message, string[] to, string filters, string[] excludeIds, int? maxRecipients, string data, string title, FacebookDelegate callback)

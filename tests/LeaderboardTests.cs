@@ -65,6 +65,7 @@ public class LeaderboardTests : IDisposable
 		Assert.Null(GameObject.Find("Connect FB"));
 		Assert.NotNull(GameObject.Find("Invite FB Friends"));
 		Assert.NotNull(GameObject.Find("Friends Scores"));
+		Assert.NotNull(game.Get("countryimg").GetComponents(typeof(UITexture)).Cast<UITexture>().Single().mainTexture);
 		Assert.Equal(1, PlayerPrefs.GetInt("facebookconnected"));
 		Assert.Equal("US", Server.users["Ann Driver"].profile.country);
 		Assert.Equal("Driver", Server.users["Ann Driver"].profile.lastName);
@@ -121,6 +122,20 @@ public class LeaderboardTests : IDisposable
 		Assert.Equal(new[] { "5000", "500", "100" }, Rows(game, "score"));
 		Assert.Equal(Color.red, game.Get("Country Scores").GetComponent<UISprite>().color);
 		Assert.Equal("country", PlayerPrefs.GetString("hslastselct"));
+	}
+
+	[Fact]
+	public void APlayerWhoSignedInBeforeHasTheirNameOnTheWorldBoard()
+	{
+		File.WriteAllText(ProfileFile, Ann.Replace("1001", "2001").Replace("Ann Driver", "Di Racer"));
+		Connected("call fb_leaderboard fb_leaderboard.savescore 700");
+		File.WriteAllText(ProfileFile, Ann);
+		Session game = new Session("Leaderboard", keepSave: true);
+		fb_leaderboard.FBprofile.Clear();
+		game.Do("call fb_leaderboard fb_leaderboard.CallFBLogin", "wait 0.05", "call fb_leaderboard fb_leaderboard.savescore 900",
+			"call fb_leaderboard fb_leaderboard.loadworldscores", "wait 0.05");
+		Assert.Equal(new[] { "Ann Driver", "Di Racer" }, Rows(game, "player"));
+		Assert.DoesNotContain("NullReferenceException", game.Log.ToString());
 	}
 
 	[Fact]
