@@ -237,10 +237,9 @@ public class GameClasses : MonoBehaviour
 		carToLoad.myUpgrades.weaponUpgradeCount = PlayerPrefs.GetInt(carToLoad.vehicleName + "WeaponUpgrades");
 		carToLoad.myUpgrades.specialUpgradeCount = PlayerPrefs.GetInt(carToLoad.vehicleName + "SpecialUpgrades");
 		carToLoad.myUpgrades.armorUpgradeCount = PlayerPrefs.GetInt(carToLoad.vehicleName + "ArmorUpgrades");
-		// PlayerPrefs.GetString returns an empty string for a missing key, and bool.Parse throws
-		// on it, so every vehicle must have been saved once before this runs.
-		carToLoad.unlocked = bool.Parse(PlayerPrefs.GetString(carToLoad.vehicleName + "Unlocked"));
-		carToLoad.myUpgrades.hasAdjustableLoadout = bool.Parse(PlayerPrefs.GetString(carToLoad.vehicleName + "hasAdjustableLoadout"));
+		// A missing key keeps the value the vehicle already has, as on a first start.
+		carToLoad.unlocked = bool.Parse(PlayerPrefs.GetString(carToLoad.vehicleName + "Unlocked", carToLoad.unlocked.ToString()));
+		carToLoad.myUpgrades.hasAdjustableLoadout = bool.Parse(PlayerPrefs.GetString(carToLoad.vehicleName + "hasAdjustableLoadout", carToLoad.myUpgrades.hasAdjustableLoadout.ToString()));
 		// Gun, special and per-slot data are read only for vehicles that were saved with an
 		// adjustable loadout, matching SaveCar.
 		if (carToLoad.myUpgrades.hasAdjustableLoadout)
@@ -255,13 +254,13 @@ public class GameClasses : MonoBehaviour
 			for (int u = 0; u < carToLoad.myUpgrades.AdjustableWeaponUpgradeCount.Count; u++)
 			{
 				carToLoad.myUpgrades.AdjustableWeaponUpgradeCount[u] = PlayerPrefs.GetInt(carToLoad.vehicleName + "AdjustableWeaponUpgrade" + u);
-				carToLoad.myUpgrades.UnlockedWeapons[u] = bool.Parse(PlayerPrefs.GetString(carToLoad.vehicleName + "AdjustableWeaponUnlock" + u));
+				carToLoad.myUpgrades.UnlockedWeapons[u] = bool.Parse(PlayerPrefs.GetString(carToLoad.vehicleName + "AdjustableWeaponUnlock" + u, carToLoad.myUpgrades.UnlockedWeapons[u].ToString()));
 			}
 			// UnlockedSpecials must be at least as long as AdjustableSpecialUpgradeCount.
 			for (int u = 0; u < carToLoad.myUpgrades.AdjustableSpecialUpgradeCount.Count; u++)
 			{
 				carToLoad.myUpgrades.AdjustableSpecialUpgradeCount[u] = PlayerPrefs.GetInt(carToLoad.vehicleName + "AdjustableSpecialUpgrade" + u);
-				carToLoad.myUpgrades.UnlockedSpecials[u] = bool.Parse(PlayerPrefs.GetString(carToLoad.vehicleName + "AdjustableSpecialUnlock" + u));
+				carToLoad.myUpgrades.UnlockedSpecials[u] = bool.Parse(PlayerPrefs.GetString(carToLoad.vehicleName + "AdjustableSpecialUnlock" + u, carToLoad.myUpgrades.UnlockedSpecials[u].ToString()));
 			}
 		}
 	}

@@ -17,6 +17,7 @@ public class MenuTests
 		Assert.Equal("X 3", game.Get<dfLabel>("Keys").Text);
 		Assert.Equal("$0", game.Get<dfLabel>("Cash").Text);
 		Assert.Equal("car1_1", game.Get<dfSprite>("Car11/Sprite").SpriteName);
+		Assert.DoesNotContain("FormatException", game.Log.ToString());
 		account.Money = 12345;
 		account.currentLevel = 7;
 		account.WorldList[1].levelList[3].stars = 2;
