@@ -264,7 +264,7 @@ public class GameManager : MonoBehaviour
 	}
 	
 	void Update () {
-		if(Input.GetKey(KeyCode.P))
+		if(Input.GetKeyDown(KeyCode.P))
 		{
 			MoneyEarned=0;
 			foreach (var enemy in currentLevel.EnemyTimeLine) {
@@ -311,8 +311,11 @@ public class GameManager : MonoBehaviour
 				won=false;
 				if(account.LevelToPlay==24)
 				{
-					account.WorldToPlay++;
-					account.LevelToPlay=0;
+					if(account.WorldToPlay<=3)
+					{
+						account.WorldToPlay++;
+						account.LevelToPlay=0;
+					}
 				}
 				else account.LevelToPlay++;
 				
@@ -472,7 +475,7 @@ public class GameManager : MonoBehaviour
 		}
 		
 		EnemiesLeft=0;
-		EnemiesLeft=(currentLevel.EnemyTimeLine.Count);
+		EnemiesLeft=(TheCrucible?currentLevel.EnemyTimeLine.Count:currentLevel.EnemyTimeLine.Sum(e=>e.amount));
 		enemiesLeftLabel.Text="Enemies Left: "+EnemiesLeft;
 		
 		if(TheCrucible)

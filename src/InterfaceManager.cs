@@ -64,7 +64,7 @@ public class InterfaceManager : MonoBehaviour
 		long i=0;
 		while(i<gameManager.MoneyEarned)
 		{
-			i+=counterAmount;
+			i=System.Math.Min(i+counterAmount,gameManager.MoneyEarned);
 			string cash=i.ToString("C");
 			cash=cash.Replace(".00","");
 			Money.Text=""+cash;

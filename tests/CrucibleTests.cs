@@ -132,5 +132,12 @@ public class CrucibleTests
 		Assert.False(manager.EMPActive || manager.DeflectorPresent);
 		Assert.Equal(1, manager.currentSpeedModifier);
 		Assert.Equal(Time.timeSinceLevelLoad, manager.LevelStartTime, 2);
+
+		game = Session.Level(0, 99, a => a.CrucibleLevel = 124);
+		account = game.Find<Account>();
+		game.Do("wait 1", "key P");
+		Assert.Equal((4, 24), (account.WorldToPlay, account.LevelToPlay));
+		Assert.NotEmpty(game.Game.currentLevel.EnemyTimeLine);
+		Assert.DoesNotContain("ArgumentOutOfRangeException", game.Log.ToString());
 	}
 }

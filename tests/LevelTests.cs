@@ -27,6 +27,12 @@ public class LevelTests
 		Assert.Equal(manager.LevelLength, game.Get<dfProgressBar>("Distance").MaxValue);
 		Assert.Equal(Time.timeSinceLevelLoad, game.Get<dfProgressBar>("Distance").Value, 3);
 		Assert.Equal("$2", game.Get<dfLabel>("MoneyEarned").Text);
+
+		game = new Session();
+		Engine.LoadScene("RoadOfRage");
+		foreach (EnemyManager.EnemySpawn spawn in game.Find<LevelData>().WorldList[0].levelList[0].EnemyTimeLine) spawn.amount = 2;
+		game.Do("wait 0.1");
+		Assert.Equal("Enemies Left: 6", game.Get<dfLabel>("EnemiesLeft").Text);
 	}
 
 	[Fact]
@@ -116,6 +122,11 @@ public class LevelTests
 		Assert.True(account.vehicle2Unlocked);
 		Assert.Equal(5, account.currentLevel);
 		Assert.True(game.Find<InterfaceManager>().VehicleReward.gameObject.activeSelf);
+
+		game = Session.Level(0, 3);
+		game.Do("key P", "wait 1.5");
+		Assert.Equal(412, game.Game.MoneyEarned);
+		Assert.Equal("$412", game.Find<InterfaceManager>().Money.Text);
 	}
 
 	[Fact]
