@@ -217,7 +217,7 @@ namespace Host
 			{
 				HealBlob blob = Make.Add<HealBlob>("HealBlob", go.transform, -2, 1);
 				blob.target = go.transform;
-				blob.direction = Vector3.right;
+				blob.direction = -Vector3.right;
 			}
 			return Make.Prefab(go);
 		}

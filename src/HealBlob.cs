@@ -36,7 +36,7 @@ public class HealBlob : MonoBehaviour {
 
             angle *= -1;
 
-            Quaternion q = Quaternion.Euler(0, 0, -180) * Quaternion.AngleAxis(angle*speed, Vector3.forward);
+            Quaternion q = Quaternion.Euler(0, 0, -180) * Quaternion.AngleAxis(angle, Vector3.forward);
             transform.rotation = q;
 
         }

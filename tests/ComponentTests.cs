@@ -85,6 +85,10 @@ public class ComponentTests
 		game.Do("wait 0.02");
 		Assert.Equal(Color.green, healer.sprite.renderer.material.color);
 		Assert.Null(healer.transform.Find("HealBlob"));
+		healer = game.Put(game.Find<EnemyManager>().Pickup2, 4, -1.5f);
+		healer.transform.Find("HealBlob").localPosition = new Vector3(0, 6, 0);
+		game.Do("wait 1.2");
+		Assert.Null(healer.transform.Find("HealBlob"));
 
 		game.Do("call AdPanel/Ad Ad.SetDestroy", "wait 1.2");
 		Assert.Equal("Menu", Engine.SceneName);
