@@ -29,7 +29,7 @@ public class Enemy : MonoBehaviour {
 	public Player player;
 	public GameObject sprite, attachedWeapon;
 	float smooth = 5.0f;
-	bool unitSet, clone;
+	bool unitSet, clone, deflecting;
 	public float speedModifier = 1;
 	[System.NonSerialized] public float maxHealth;
 	public GameObject spriteAnimationPlane;
@@ -49,6 +49,10 @@ public class Enemy : MonoBehaviour {
 		//This looks so stupid, but it needed a new instance of it, not an instance that changes along with the main instance
 
 		thisUnit = new EnemyManager.EnemyUnit();
+		// A pooled instance may come back with the flags, sprite and collider its last life left.
+		doingOneShotSpecial = disabled = deflecting = false;
+		sprite.SetActive(true);
+		collider.enabled = true;
 		
 		thisUnit.health = _thisUnit.health;
 		thisUnit.damage = _thisUnit.damage;
@@ -197,9 +201,8 @@ public class Enemy : MonoBehaviour {
 					}
 				}
 
-				// This runs every frame while projectiles exist, so a new coroutine can start each
-				// frame.
-				if (thisUnit.specialFunction == EnemyManager.SpecialFunction.DeflectProjectiles && gameManager.ProjectileList.Count > 0) {
+				// One coroutine at a time works through the projectiles while any exist.
+				if (thisUnit.specialFunction == EnemyManager.SpecialFunction.DeflectProjectiles && gameManager.ProjectileList.Count > 0 && !deflecting) {
 					DeflectProjectile();
 				}
 			}
@@ -227,6 +230,7 @@ public class Enemy : MonoBehaviour {
 	}
 
 	IEnumerator shootPlayerProjectile (List<GameObject> projectileList) {
+		deflecting = true;
 		yield return new WaitForSeconds(.2f);
 
 		// The shared list is expected to shrink as Destruct removes entries. If projectileList[0]
@@ -250,6 +254,7 @@ public class Enemy : MonoBehaviour {
 
 			yield return new WaitForSeconds(.5f);
 		}
+		deflecting = false;
 	}
 
 	void DoSecondSpecial () {

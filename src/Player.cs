@@ -118,9 +118,8 @@ public class Player : MonoBehaviour
 
         if (myVehicle.mySpecial.thisType == GameClasses.specialTypes.Shield)
         {
-            // The shield always uses the plain specialUpgradeCount, even with an adjustable
-            // loadout.
-            maxShield = myVehicle.mySpecial.shieldStrength * largestModifier * gameClasses.SpecialDamage[myVehicle.myUpgrades.specialUpgradeCount - 1];
+            // specialAmount holds the special's upgrade count, adjustable or plain (GetSpecial).
+            maxShield = myVehicle.mySpecial.shieldStrength * largestModifier * gameClasses.SpecialDamage[specialAmount - 1];
             shield = maxShield;
             // Recharge is added once per frame, not scaled by time, so a full refill takes 12000
             // frames at any shield size.
@@ -189,11 +188,10 @@ public class Player : MonoBehaviour
 
         if (myVehicle.mySpecial.thisType == GameClasses.specialTypes.Shield)
         {
-            // Exact float compare, so recharge can overshoot maxShield by up to one step and then
-            // keeps adding.
+            // Recharge stops at maxShield.
             if (shield != maxShield)
             {
-                shield += rechargeRate;
+                shield = Mathf.Min(shield + rechargeRate, maxShield);
                 specialButton.cooldown.FillAmount = shield / maxShield;
                 if (FX_Shield.isPlaying != true)
                     FX_Shield.Play(); 
@@ -288,10 +286,16 @@ public class Player : MonoBehaviour
     
     public void GetImmediateDamage(float damage)
     {
+        // A vehicle already destroyed this frame takes no more hits.
+        if (carSetUpComplete == false)
+        {
+            return;
+        }
         // Death fires only when armor would go strictly below zero. Landing on exactly zero keeps
         // the vehicle alive.
         if (gameObject != null && myVehicle.armor - damage < 0)
         {
+            carSetUpComplete = false;
             VehicleHealth.Value = 0; 
             gameManager.PlayerDestroyed();
             gameManager.prefabPoolManager.SpawnExplosion("MegaExplosion", transform.position);
@@ -301,9 +305,7 @@ public class Player : MonoBehaviour
         }
         else
         {
-            // Damage is cast to int before subtracting, so any fraction is dropped. For example,
-            // 2.9 takes off 2.
-            myVehicle.armor -= (int)damage;
+            myVehicle.armor -= damage;
             StartCoroutine(DamageFlash());
             VehicleHealth.Value = myVehicle.armor; 
         }
@@ -492,8 +494,6 @@ public class Player : MonoBehaviour
                 foreach (GameObject child in gameManager.enemyManager.CurrentEnemies)
                 {
                     Bounds bds = child.collider.bounds;
-                    // t is overwritten by each hit, so it keeps the last intersecting enemy's
-                    // distance, not the chosen one's.
                     if (bds.IntersectRay(ray, out t) == true)
                     {
                         hitList.Add(child.gameObject);
@@ -524,7 +524,8 @@ public class Player : MonoBehaviour
                     if (objectToAffect.GetComponent<Enemy>().thisUnit.specialFunction == EnemyManager.SpecialFunction.DeflectEnergy && myVehicle.gunType == GameClasses.gunTypes.Laser)
                     {
                         // A laser striking a DeflectEnergy enemy is redirected instead of dealing
-                        // damage.
+                        // damage, from where the ray meets it.
+                        objectToAffect.collider.bounds.IntersectRay(ray, out t);
                         objectToAffect.GetComponent<Enemy>().DeflectBeam(Turret.transform.right, ray.GetPoint(t), this);
                     }
                     else
@@ -558,9 +559,8 @@ public class Player : MonoBehaviour
                             GameObject deflectTarget = deflectList[0];
                             float dist = Vector3.Distance(gameObject.transform.position, deflectTarget.transform.position);
 
-                            // The nearest-deflector search runs only with three or more
-                            // deflectors; with two, the first in the list is used.
-                            if (deflectList.Count > 2)
+                            // The nearest deflector on the ray takes the beam.
+                            if (deflectList.Count > 1)
                             {
                                 for (int i = 1; i < deflectList.Count; i++)
                                 {

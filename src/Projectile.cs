@@ -115,6 +115,7 @@ public class Projectile : MonoBehaviour {
         if (startTime + lifeTime < Time.time)
         {
             Destruct();
+            return;
         }
 
         if (homing)

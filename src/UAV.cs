@@ -53,9 +53,13 @@ public class UAV : MonoBehaviour {
         lifeBarValues.Value = lifeBarCurrent * (100 / battery);
         if (lifeBarCurrent < 0.0f)
         {
-            lifeBarValues.enabled = false;
-            LifeBar.GetComponent<dfFollowObject>().enabled = false;
-            LifeBar.GetComponent<dfFollowObject>().attach = null;
+            // The shared bar is released only while this UAV still owns it.
+            if (LifeBar.GetComponent<dfFollowObject>().attach == this.gameObject)
+            {
+                lifeBarValues.enabled = false;
+                LifeBar.GetComponent<dfFollowObject>().enabled = false;
+                LifeBar.GetComponent<dfFollowObject>().attach = null;
+            }
             gameManager.prefabPoolManager.SpawnExplosion(string.Empty, transform.position);
             Destroy(lineRenderer.gameObject);
             // Destroy waits until the end of the frame, so the rest of this Update still runs,

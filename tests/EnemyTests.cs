@@ -160,7 +160,7 @@ public class EnemyTests
 		Assert.False(creeper.gameObject.activeSelf);
 		Assert.Equal(300 - 60 / 6f * 4, near.thisUnit.health, 3);
 		Assert.Equal(300, far.thisUnit.health);
-		Assert.Equal(180 - (int)(60 / 6f * (6 - distance)), front.myVehicle.armor);
+		Assert.Equal(180 - 60 / 6f * (6 - distance), front.myVehicle.armor, 3);
 	}
 
 	[Fact]
@@ -181,6 +181,8 @@ public class EnemyTests
 		Assert.True(wall.gameObject.activeInHierarchy);
 		game.Do("mouse 1280 240", "wait 20");
 		Assert.Empty(game.Game.enemyManager.CurrentEnemies);
+		Assert.Same(robot, game.Put(Unit(game, U.Robot), 8, 3));
+		Assert.True(robot.sprite.activeSelf && robot.collider.enabled && !robot.doingOneShotSpecial);
 	}
 
 	[Fact]
@@ -194,6 +196,11 @@ public class EnemyTests
 		Assert.True(grenade == null);
 		Assert.True(deflector.lineRenderer.gameObject.activeSelf);
 		Assert.Empty(game.Game.ProjectileList);
+
+		game = Quiet(V.Car13, V.Fourbyfour32);
+		game.Put(Unit(game, U.ArmoredVehicleRockets), 5, 2);
+		game.Do("mouse 1280 240", "wait 1.8");
+		Assert.Single(game.Game.ProjectileList);
 	}
 
 	[Fact]
@@ -203,18 +210,22 @@ public class EnemyTests
 		Enemy carrier = game.Put(Unit(game, U.SolarRobot), 3, -1.2f);
 		Enemy panel = carrier.transform.Find("Shield").GetComponent<Enemy>();
 		Assert.True(game.Game.DeflectorPresent);
+		game.Put(Unit(game, U.BossTank), 6, -1.2f);
 		game.Do("mouse 1280 240", "wait 0.3");
 		Assert.Equal(30, panel.thisUnit.health);
 		Assert.True(game.Game.player.myVehicle.armor < 340);
 		Assert.True(carrier.transform.Find("LineRenderer").gameObject.activeSelf);
+		Assert.InRange(carrier.transform.Find("LineRenderer").GetComponent<LineRenderer>().positions[0].x, 1.7f, 2.3f);
 
 		game = Quiet(V.Pickup23);
 		carrier = game.Put(Unit(game, U.SolarRobot), 3, -1.2f);
+		Enemy closer = game.Put(Unit(game, U.SolarRobot), 1.5f, -1.2f);
 		Enemy before = game.Put(Unit(game, U.BossTank), 0, -1.2f), behind = game.Put(Unit(game, U.BossTank), 5, -1.2f);
 		game.Do("mouse 1280 240", "wait 2.6");
 		Assert.Equal(300 - game.Game.player.gunDamage, before.thisUnit.health);
 		Assert.Equal(300, behind.thisUnit.health);
 		Assert.Equal(30, carrier.transform.Find("Shield").GetComponent<Enemy>().thisUnit.health);
+		Assert.Equal(30, closer.transform.Find("Shield").GetComponent<Enemy>().thisUnit.health);
 	}
 
 	[Fact]

@@ -83,6 +83,9 @@ public class SpecialTests
 		Assert.Equal(60 * full / 12000, player.shield, 3);
 		Assert.True(player.FX_Shield.isPlaying);
 		Assert.Equal(player.shield / full, game.Get<dfRadialSprite>("SpecialButton1/Cooldown").FillAmount, 3);
+		player.shield = full - 0.001f;
+		game.Do("wait 0.1");
+		Assert.Equal(full, player.shield);
 	}
 
 	[Fact]
