@@ -548,6 +548,7 @@ public class fb_leaderboard : MonoBehaviour, App42CallBack
 			}
 			else {
 				FBprofile = Facebook.MiniJSON.Json.Deserialize(result.Text) as Dictionary<string, object>;
+				if(!FBprofile.ContainsKey("email")) FBprofile["email"] = string.Empty;
 
 				if(cityenabled){
 					FBprofile["fulllocation"] = FButils.DeserializeJSONLocation(result.Text);
@@ -836,11 +837,6 @@ public class fb_leaderboard : MonoBehaviour, App42CallBack
 
 		Debug.Log("Execute action: "+action);
 		if (action == "createuser") {
-			if(submitscore>0){
-				StartCoroutine(submitlatescore());
-			} else {
-				SocialConnectWithApp42(fbtoken);
-			}
 			userlogged = (User)response;
 			Debug.Log("emailId is "+userlogged.GetEmail()+"  "+userlogged.GetUserName());
 			User.Profile user=new User.Profile(userlogged);
@@ -904,6 +900,7 @@ public class fb_leaderboard : MonoBehaviour, App42CallBack
 			grid = GameObject.Find("ScrollView");
 			if(response is Game){
 				clearlist();
+				fList.Clear();
 				Game game =(Game)response;
 				IList<com.shephertz.app42.paas.sdk.csharp.game.Game.Score> scorelist= game.GetScoreList();
 				Debug.Log("scorelist"+scorelist);
@@ -957,6 +954,13 @@ public class fb_leaderboard : MonoBehaviour, App42CallBack
 			userService.CreateOrUpdateProfile(userlogged,this);
 			RegisterForPush();
 			}
+		else if (action == "updateuser"){
+			if(submitscore>0){
+				StartCoroutine(submitlatescore());
+			} else {
+				SocialConnectWithApp42(fbtoken);
+			}
+		}
 		
 	}
 	
@@ -975,11 +979,6 @@ public class fb_leaderboard : MonoBehaviour, App42CallBack
 			action="authenticate";
 			userService.Authenticate(FBprofile["name"].ToString(),FBprofile["id"].ToString(),this);
 			Debug.Log("submitscore "+submitscore);
-			if(submitscore>0){
-				StartCoroutine(submitlatescore());
-			} else {
-				SocialConnectWithApp42(fbtoken);
-			}
 
 		} else if(action =="savescore"){
 			submitscore = lastscore;

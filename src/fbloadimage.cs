@@ -20,7 +20,8 @@ public class fbloadimage : MonoBehaviour {
 		WWW www = new WWW(img);
 		Texture2D bannerimg =new Texture2D(300, 250, TextureFormat.RGB24, false);
 		yield return www;
-		www.LoadImageIntoTexture(bannerimg);
+		if(www.error == null) www.LoadImageIntoTexture(bannerimg);
+		www.Dispose();
 		gameObject.AddComponent(typeof(UITexture));
 		GetComponent<UITexture>().mainTexture=bannerimg;
 		GetComponent<UITexture>().width = 55; // make it 55 pixels x 55 pixels

@@ -76,6 +76,11 @@ public class LeaderboardTests : IDisposable
 		game.Do("call fb_leaderboard fb_leaderboard.CallFBLogin", "wait 0.05");
 		Assert.Contains("User already exist", game.Log.ToString());
 		Assert.NotNull(Server.users["Ann Driver"].sessionId);
+
+		File.WriteAllText(ProfileFile, Ann.Replace("\"email\":\"ann@example.com\",", ""));
+		game = Connected();
+		Assert.Equal(string.Empty, Server.users["Ann Driver"].GetEmail());
+		Assert.DoesNotContain("KeyNotFoundException", game.Log.ToString());
 	}
 
 	[Fact]

@@ -128,6 +128,7 @@ namespace UnityEngine
 		public readonly string error;
 		public WWW(string url) { error = "no network: " + url; }
 		public void LoadImageIntoTexture(Texture2D texture) { }
+		public void Dispose() { }
 	}
 
 	/// <summary>The Android device: calls do nothing and return empty objects.</summary>
