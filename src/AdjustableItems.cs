@@ -63,6 +63,7 @@ public class AdjustableItems : MonoBehaviour {
 				thisDropDown.Items[thisDropDown.SelectedIndex] = ((GameClasses.gunTypes)thisDropDown.SelectedIndex).ToString();
 				myCar.thisVehicle.myUpgrades.UnlockedWeapons[thisDropDown.SelectedIndex] = true;
 			}else{
+				thisDropDown.SelectedIndex = (int)myCar.thisVehicle.gunType;
 				myCar.menu.OpenGoToShop();
 			}
 		}else if(myCar.thisVehicle.myUpgrades.UnlockedWeapons[thisDropDown.SelectedIndex]){
@@ -81,6 +82,7 @@ public class AdjustableItems : MonoBehaviour {
 					thisDropDown.Items[thisDropDown.SelectedIndex] = ((GameClasses.specialTypes)thisDropDown.SelectedIndex).ToString();
 					myCar.thisVehicle.myUpgrades.UnlockedSpecials[thisDropDown.SelectedIndex] = true;
 				}else{
+				thisDropDown.SelectedIndex = (int)myCar.thisVehicle.specialType;
 				myCar.menu.OpenGoToShop();
 				}
 		}else if(myCar.thisVehicle.myUpgrades.UnlockedSpecials[thisDropDown.SelectedIndex]){

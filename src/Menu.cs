@@ -439,9 +439,8 @@ public class Menu : MonoBehaviour {
 			SetCarUnitLabels();
 			vehicleToUnlock.thisVehicle.unlocked = true;
 			vehicleToUnlock.Locked.enabled = false;
-			// highestCarPrice is overwritten by the latest purchase, and the video reward is
-			// derived from it.
-			account.highestCarPrice = (long)(vehicleToUnlock.thisVehicle.myUpgrades.unlockPrice*1000f);
+			// highestCarPrice keeps the dearest purchase, and the video reward is derived from it.
+			account.highestCarPrice = System.Math.Max(account.highestCarPrice, (long)(vehicleToUnlock.thisVehicle.myUpgrades.unlockPrice*1000f));
 		}
 		else{
 			OpenGoToShop();
@@ -730,8 +729,8 @@ public class Menu : MonoBehaviour {
 	
 	dfSprite GetGroup(){
 		// Picks the slot with the highest carModifier. Ties keep the earlier slot.
-		GameClasses.Vehicle groupVehicle = account.selectedVehicle.carModifier > account.selectedVehicle2.carModifier ? account.selectedVehicle : account.selectedVehicle2;
-		groupVehicle = groupVehicle.carModifier > account.selectedVehicle3.carModifier ? groupVehicle : account.selectedVehicle3;
+		GameClasses.Vehicle groupVehicle = account.selectedVehicle.carModifier >= account.selectedVehicle2.carModifier ? account.selectedVehicle : account.selectedVehicle2;
+		groupVehicle = groupVehicle.carModifier >= account.selectedVehicle3.carModifier ? groupVehicle : account.selectedVehicle3;
 		
 		// The tab is chosen by name fragment. Unknown or missing names fall back to the first tab.
 		if(groupVehicle.vehicleName != null){

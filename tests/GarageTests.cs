@@ -140,7 +140,7 @@ public class GarageTests
 		Assert.True(game.Find<Menu>().GoToShop.IsShown);
 
 		account.Money = 16384000;
-		game.Do("call Truck51/WeaponDropdown AdjustableItems.AdjustWeapon");
+		game.Do("set Truck51/WeaponDropdown dfDropdown.SelectedIndex 0", "call Truck51/WeaponDropdown AdjustableItems.AdjustWeapon");
 		Assert.Equal(GameClasses.gunTypes.MachineGun, account.Classes.Truck.gunType);
 		Assert.Equal(0, account.Money);
 		Assert.Equal("MachineGun", weapons.Items[0]);
