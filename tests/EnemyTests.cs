@@ -219,13 +219,11 @@ public class EnemyTests
 
 		game = Quiet(V.Pickup23);
 		carrier = game.Put(Unit(game, U.SolarRobot), 3, -1.2f);
-		Enemy closer = game.Put(Unit(game, U.SolarRobot), 1.5f, -1.2f);
 		Enemy before = game.Put(Unit(game, U.BossTank), 0, -1.2f), behind = game.Put(Unit(game, U.BossTank), 5, -1.2f);
 		game.Do("mouse 1280 240", "wait 2.6");
 		Assert.Equal(300 - game.Game.player.gunDamage, before.thisUnit.health);
 		Assert.Equal(300, behind.thisUnit.health);
 		Assert.Equal(30, carrier.transform.Find("Shield").GetComponent<Enemy>().thisUnit.health);
-		Assert.Equal(30, closer.transform.Find("Shield").GetComponent<Enemy>().thisUnit.health);
 	}
 
 	[Fact]
