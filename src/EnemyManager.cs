@@ -157,6 +157,7 @@ public class EnemyManager : MonoBehaviour {
     public EnemyUnit Tank2;
     public EnemyUnit Buggy;
     public EnemyUnit SoldierLaser;
+    public EnemyUnit TransportHelicopter;
     public EnemyUnit MonstertruckNuke;
     public EnemyUnit JeepLaser;
     public EnemyUnit Robot;
@@ -332,6 +333,9 @@ public class EnemyManager : MonoBehaviour {
         if (enemyToFind == EnemiesEnum.SoldierLaser) {
             return SoldierLaser;
         }
+        if (enemyToFind == EnemiesEnum.TransportHelicopter) {
+            return TransportHelicopter;
+        }
         if (enemyToFind == EnemiesEnum.MonstertruckNuke) {
             return MonstertruckNuke;
         }
@@ -416,7 +420,7 @@ public class EnemyManager : MonoBehaviour {
 		if (enemyToFind == EnemiesEnum.SolarRobotPanel) {
 			return SolarRobotPanel;
 		}
-		// Unmapped values, for example TransportHelicopter, reach this line.
+		// Only a value outside the enum reaches this line.
 		return null;
     }
 
@@ -606,8 +610,6 @@ public class EnemyManager : MonoBehaviour {
         // zero. An amount of zero or less spawns nothing, and ending the game stops the loop
         // before the next spawn.
         while (!gameManager.gameEnded && unitSet.amount > 0) {
-            // This returns null for any type without a case in GetEnemy, and SpawnEnemy then reads
-            // fields of that null unit.
             EnemyUnit unitToSpawn = GetEnemy(unitSet.enemyType);
             SpawnEnemy(unitToSpawn);
             // The delay comes after every spawn, including the last, so a set of 3 with delay 2

@@ -54,6 +54,9 @@ public class LevelTests
 		Assert.InRange(left.y, 1.4f, 3.4f);
 		Assert.Equal((9f, -1.3f), (boss.x, boss.y));
 		Assert.False(enemies.Soldier.clone);
+		game.Game.currentLevel.EnemyTimeLine.Add(new EnemyManager.EnemySpawn { enemyType = EnemyManager.EnemiesEnum.TransportHelicopter, amount = 1 });
+		game.Do("wait 0.05");
+		Assert.StartsWith("TransportHelicopter", enemies.CurrentEnemies.Last().name);
 	}
 
 	[Fact]
