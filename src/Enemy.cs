@@ -236,12 +236,12 @@ public class Enemy : MonoBehaviour {
 		// The shared list is expected to shrink as Destruct removes entries. If projectileList[0]
 		// were never removed, this loop would never end.
 		while (projectileList.Count > 0) {
-            GameObject Projectile = projectileList[0];
+            GameObject projectile = projectileList[0];
 			lineRenderer.gameObject.SetActive(true);
 			lineRenderer.SetPosition(0, specialFirePosition.transform.position);
-			lineRenderer.SetPosition(1, Projectile.transform.position);
+			lineRenderer.SetPosition(1, projectile.transform.position);
 
-            Projectile.GetComponent<Projectile>().Destruct();
+            projectile.GetComponent<Projectile>().Destruct();
 			startTime = Time.time;
 
 			// The beam stays visible for 0.25 s and its start follows the moving fire point, then

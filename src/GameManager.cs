@@ -149,8 +149,8 @@ public class GameManager : MonoBehaviour
 			interfaceManager.MoneyEarned.IsVisible=true;
 		}
 		
-		var Enemy=currentLevel.EnemyTimeLine[currentLevel.EnemyTimeLine.Count-1];
-		LevelLength=(int)(Mathf.Round((Enemy.time+Enemy.amount*Enemy.delay)+(Enemy.amount*(5*(enemyManager.GetEnemy(Enemy.enemyType).health/50f)))));
+		var lastSpawn=currentLevel.EnemyTimeLine[currentLevel.EnemyTimeLine.Count-1];
+		LevelLength=(int)(Mathf.Round((lastSpawn.time+lastSpawn.amount*lastSpawn.delay)+(lastSpawn.amount*(5*(enemyManager.GetEnemy(lastSpawn.enemyType).health/50f)))));
 		playerDeaths=0;
 		
 		Debug.Log("Current World: "+account.WorldToPlay+", Current Level: "+account.LevelToPlay);
@@ -280,9 +280,9 @@ public class GameManager : MonoBehaviour
 			Debug.Log(Time.timeSinceLevelLoad);
 		}
 		
-		if(Input.GetKeyDown(KeyCode.Alpha1)&&player!=null)player.specialButton.DoStuff();
-		if(Input.GetKeyDown(KeyCode.Alpha2)&&player2.active&&player2!=null)player2.specialButton.DoStuff();
-		if(Input.GetKeyDown(KeyCode.Alpha3)&&player3.active&&player3!=null)player3.specialButton.DoStuff();
+		if(Input.GetKeyDown(KeyCode.Alpha1)&&player!=null)player.specialButton.UseSpecial();
+		if(Input.GetKeyDown(KeyCode.Alpha2)&&player2.active&&player2!=null)player2.specialButton.UseSpecial();
+		if(Input.GetKeyDown(KeyCode.Alpha3)&&player3.active&&player3!=null)player3.specialButton.UseSpecial();
 		
 		if(!won&&EnemiesLeft<=0&&enemyManager.CurrentEnemies.Count<1)
 		{

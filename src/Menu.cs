@@ -129,8 +129,8 @@ public class Menu : MonoBehaviour {
 			GameObject tempObject = Instantiate(gameClassesPrefab,gameClassesPrefab.transform.position,gameClassesPrefab.transform.rotation) as GameObject;
 			gameClasses = tempObject.GetComponent<GameClasses>();
 			
-			GameObject gameObject = Instantiate(accountPrefab,accountPrefab.transform.position,accountPrefab.transform.rotation) as GameObject;
-			account = gameObject.GetComponent<Account>();
+			GameObject accountObject = Instantiate(accountPrefab,accountPrefab.transform.position,accountPrefab.transform.rotation) as GameObject;
+			account = accountObject.GetComponent<Account>();
 			
 			LoadingScreen.gameObject.SetActive(false);
 			LoadingScreen.enabled = true;

@@ -160,18 +160,18 @@ public class Player : MonoBehaviour
         }
 
 
-        // This local hides the Muzzle field; the beam starts from the turret here.
-        Vector3 Muzzle = Turret.transform.position;
+        // The beam is measured from the turret, not the Muzzle.
+        Vector3 turretPosition = Turret.transform.position;
         Vector3 Direction = Turret.transform.right;
         // A fixed 80-unit reach is the beam end unless an obstacle is hit first.
-        Vector3 ReachEnd = (Muzzle + Direction * 80.0f);
+        Vector3 ReachEnd = (turretPosition + Direction * 80.0f);
 
         // Used to make sure the beam doesn't extend through walls
         if (myVehicle.myGun.collidable == true)
         {
             // The raycast has no length or layer mask, so only the first collider on the ray is
             // checked against the Obstacle tag.
-            RaycastHit2D hit = Physics2D.Raycast(new Vector2(Muzzle.x, Muzzle.y), new Vector2(Direction.x, Direction.y));
+            RaycastHit2D hit = Physics2D.Raycast(new Vector2(turretPosition.x, turretPosition.y), new Vector2(Direction.x, Direction.y));
 
             if (hit.collider != null && hit.collider.gameObject.tag == "Obstacle")
             {
@@ -571,13 +571,13 @@ public class Player : MonoBehaviour
                                     }
                                 }
                             }
-                            float x = 0;
-                            deflectTarget.collider.bounds.IntersectRay(ray, out x);
-                            deflectTarget.GetComponent<Enemy>().DeflectBeam(Turret.transform.right, ray.GetPoint(x), this);
+                            float hitDistance = 0;
+                            deflectTarget.collider.bounds.IntersectRay(ray, out hitDistance);
+                            deflectTarget.GetComponent<Enemy>().DeflectBeam(Turret.transform.right, ray.GetPoint(hitDistance), this);
 
                             // Stops Update from moving the beam end past the deflector this frame.
                             railgunDeflect = true;
-                            lineRenderer.SetPosition(1, ray.GetPoint(x)); 
+                            lineRenderer.SetPosition(1, ray.GetPoint(hitDistance)); 
                             foreach (GameObject go in hitList)
                             {
                                 // Only enemies closer than the deflector take railgun damage.

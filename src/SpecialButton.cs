@@ -13,7 +13,7 @@ public class SpecialButton : MonoBehaviour {
 
 
 	/// <summary>
-	/// Must run before DoStuff or Disable use the player; shows the remaining count only for usable
+	/// Must run before UseSpecial or Disable use the player; shows the remaining count only for usable
 	/// specials.
 	/// </summary>
 	public void SetButton(Player _player){
@@ -66,7 +66,7 @@ public class SpecialButton : MonoBehaviour {
 		}
 		cooldown.FillAmount = 0f;
 	}
-	public void DoStuff(){	
+	public void UseSpecial(){	
 		// Cooldown check uses scaled Time.time while the ring uses real time, so the two can
 		// differ under slowed time.
 		if(disabled || !player.myVehicle.mySpecial.usable || player.specialAmount <= 0 || player.specialTime + player.myVehicle.mySpecial.cooldown >= Time.time){
@@ -82,6 +82,6 @@ public class SpecialButton : MonoBehaviour {
 		StartCoroutine(showCooldown());
 	}	
 	public void OnMouseDown(dfControl control, dfMouseEventArgs mouseEvent){
-		DoStuff();
+		UseSpecial();
 	}
 }

@@ -54,7 +54,7 @@ public class fb_leaderboard : MonoBehaviour, App42CallBack
 	private GameObject hsworldbutton;
 	private GameObject hscountrybutton;
 	private GameObject hscitybutton;
-	private AndroidJavaObject testobj;
+	private AndroidJavaObject pushServiceObject;
 	private AndroidJavaObject playerActivityContext;
 
 	// fbconnect vars
@@ -444,13 +444,13 @@ public class fb_leaderboard : MonoBehaviour, App42CallBack
 		using(AndroidJavaClass jc= new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 		{
 			playerActivityContext= jc.GetStatic<AndroidJavaObject>("currentActivity");
-			using(AndroidJavaClass newAndroid111PushService =new AndroidJavaClass("com.shephertz.app42.android.pushservice.App42PushService"))
+			using(AndroidJavaClass pushServiceClass =new AndroidJavaClass("com.shephertz.app42.android.pushservice.App42PushService"))
 			{
-				if(newAndroid111PushService!=null)
+				if(pushServiceClass!=null)
 				{
-					testobj =newAndroid111PushService.CallStatic<AndroidJavaObject>("instance",playerActivityContext);
-					testobj.Call("setProjectNo",projectNo);
-					testobj.Call("registerForNotification",successMethodParams);
+					pushServiceObject =pushServiceClass.CallStatic<AndroidJavaObject>("instance",playerActivityContext);
+					pushServiceObject.Call("setProjectNo",projectNo);
+					pushServiceObject.Call("registerForNotification",successMethodParams);
 				}
 			}
 		}
