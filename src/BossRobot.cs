@@ -5,8 +5,8 @@ public class BossRobot : Enemy{
 	public float maxHealth;
 	bool bossSet = false;
 
-	public UnityEngine.Transform middleFirePosition;
-	public UnityEngine.Transform bottomFirePosition;
+	public Transform middleFirePosition;
+	public Transform bottomFirePosition;
 
 	public BoxCollider TopBox;
 	public BoxCollider MiddleBox;

@@ -335,7 +335,7 @@ public class GameManager : MonoBehaviour
 					chosingAmount+=((int)((100f*enemyManager.GetEnemy(enemy.enemyType).rewardModifier)))*enemy.amount;
 				}
 				
-				float cashAccumulated=(Time.timeSinceLevelLoad/70f)*(float)chosingAmount;
+				float cashAccumulated=(Time.timeSinceLevelLoad/70f)*chosingAmount;
 				MoneyEarned=(long)cashAccumulated;
 				account.giveScore((long)cashAccumulated);
 				interfaceManager.ShowRewardScreen(won);

@@ -418,8 +418,6 @@ public class Player : MonoBehaviour
     public IEnumerator AirSupport()
     {
         int i = 0; 
-        int countChildren = AirSupportLocations.childCount;
-        float spawnTime = -1000;
         float frequency = 0.15f;
 
         while (i < 15)
@@ -474,7 +472,6 @@ public class Player : MonoBehaviour
 
                 // Beam guns hit along the turret's right axis; the pointer matters only through
                 // the turret's rotation.
-                Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 Ray ray = new Ray(Turret.transform.position, Turret.transform.right);
                 float t = 0;
 
