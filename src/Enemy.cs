@@ -602,8 +602,8 @@ public class Enemy : MonoBehaviour {
 		lineRenderer.SetWidth(.12f * player.myVehicle.myGun.lineThickness, .12f * player.myVehicle.myGun.lineThickness);
 
 		lineRenderer.SetPosition(0, hitPoint);
-		// The reflection across the horizontal axis flips only the y part. The end point is a
-		// direction scaled by 75, not an offset from hitPoint.
+		// Reflecting on Vector3.right flips only the x part, sending the beam back. The end point is
+		// a direction scaled by 75, not an offset from hitPoint.
 		lineRenderer.SetPosition(1, Vector3.Reflect((direction * 75), Vector3.right));
 
 		Ray myRay = new Ray (hitPoint, Vector3.Reflect((direction * 75), Vector3.right));
