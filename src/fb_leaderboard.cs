@@ -889,7 +889,7 @@ public class fb_leaderboard : MonoBehaviour, App42CallBack
 				loadcountryrank (list.GetScoreList () [j].GetRank());
 			}
 		}
-		else if (action == "createleaderboard"){
+		else if (action == "createleaderboard" || action == "updateuser"){
 			if(submitscore>0){
 				StartCoroutine(submitlatescore());
 			} else {
@@ -954,13 +954,6 @@ public class fb_leaderboard : MonoBehaviour, App42CallBack
 			userService.CreateOrUpdateProfile(userlogged,this);
 			RegisterForPush();
 			}
-		else if (action == "updateuser"){
-			if(submitscore>0){
-				StartCoroutine(submitlatescore());
-			} else {
-				SocialConnectWithApp42(fbtoken);
-			}
-		}
 		
 	}
 	
